@@ -740,13 +740,12 @@ public class MonolithController : MonoBehaviour
 												}
 												retValue = (Mathf.Abs (270 - angle) * 0.25f / 90);
 										} else {
-												if (cangle == 90) {
-														destAngle = 0;
-														if (angle < destAngle || angle > cangle) {
-																Debug.LogError ("RETURNING NULL " + angle);
+												if (cangle == 270) {
+														destAngle = 360;
+														if (angle > destAngle || angle < cangle) {
 																return 0;
 														}
-														retValue = (Mathf.Abs (0 - angle) * 0.25f / 90);
+														retValue = (Mathf.Abs (360 - angle) * 0.25f / 90);
 
 												}
 										}
