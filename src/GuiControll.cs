@@ -7,7 +7,6 @@ public class GuiControll : MonoBehaviour
 {
 	public void ReloadCurrentLevel ()
 	{
-		iTween.Stop ();
 		Application.LoadLevel (Application.loadedLevel);
 	}
 }
