@@ -29,6 +29,11 @@ public class iTween : MonoBehaviour
 		return args.ContainsKey (key) ? Convert.ToSingle (args [key]) : otherwise;
 	}
 
+	static bool Local (Hashtable args)
+	{
+		return args.ContainsKey ("islocal") && (bool)args ["islocal"];
+	}
+
 	static void Launch (GameObject go, Hashtable args, Func<Action<float>> begin)
 	{
 		iTween t = go.AddComponent<iTween> ();
@@ -50,7 +55,7 @@ public class iTween : MonoBehaviour
 	/// <summary>Turns by "y" whole turns, in local or world space ("isLocal").</summary>
 	public static void RotateBy (GameObject go, Hashtable args)
 	{
-		bool local = args.ContainsKey ("islocal") && (bool)args ["islocal"];
+		bool local = Local (args);
 		Launch (go, args, () => {
 			Vector3 from = local ? go.transform.localEulerAngles : go.transform.eulerAngles;
 			return e => {
@@ -96,13 +101,13 @@ public class iTween : MonoBehaviour
 
 	static float X (GameObject go, Hashtable args)
 	{
-		return args.ContainsKey ("islocal") && (bool)args ["islocal"] ? go.transform.localPosition.x : go.transform.position.x;
+		return Local (args) ? go.transform.localPosition.x : go.transform.position.x;
 	}
 
 	static Action<float> MoveX (GameObject go, Hashtable args, float from, float to)
 	{
 		return e => {
-			bool local = args.ContainsKey ("islocal") && (bool)args ["islocal"];
+			bool local = Local (args);
 			Vector3 p = local ? go.transform.localPosition : go.transform.position;
 			p.x = from + (to - from) * e;
 			if (local)
