@@ -33,7 +33,7 @@ public class GestureRecognizer : MonoBehaviour
 	public bool IsExclusive;
 	public GameObject MessageTarget;
 	protected bool pressed;
-	protected Vector2 start, last;
+	protected Vector2 start;
 
 	protected void Send (string message, object value)
 	{
@@ -47,6 +47,7 @@ public class DragRecognizer : GestureRecognizer
 {
 	public float MoveTolerance = 0.5f;
 	bool moved;
+	Vector2 last;
 
 	void Update ()
 	{
@@ -90,10 +91,11 @@ public class SwipeRecognizer : GestureRecognizer
 		Vector2 d = p - start;
 		float distance = d.magnitude / PixelsPerUnit;
 		float speed = distance / System.Math.Max (Time.realtimeSinceStartup - startTime, 0.001f);
-		float deviation = System.MathF.Atan2 (System.Math.Min (System.Math.Abs (d.x), System.Math.Abs (d.y)), System.Math.Max (System.Math.Abs (d.x), System.Math.Abs (d.y))) * Mathf.Rad2Deg;
+		float horizontal = System.Math.Abs (d.x), vertical = System.Math.Abs (d.y);
+		float deviation = System.MathF.Atan2 (System.Math.Min (horizontal, vertical), System.Math.Max (horizontal, vertical)) * Mathf.Rad2Deg;
 		if (distance < MinDistance || (MaxDistance > 0 && distance > MaxDistance) || speed < MinVelocity || deviation > MaxDeviation)
 			return;
-		SwipeDirection dir = System.Math.Abs (d.x) >= System.Math.Abs (d.y) ? (d.x < 0 ? SwipeDirection.Left : SwipeDirection.Right) : (d.y < 0 ? SwipeDirection.Down : SwipeDirection.Up);
+		SwipeDirection dir = horizontal >= vertical ? (d.x < 0 ? SwipeDirection.Left : SwipeDirection.Right) : (d.y < 0 ? SwipeDirection.Down : SwipeDirection.Up);
 		Send ("OnSwipe", new SwipeGesture { Direction = dir });
 	}
 }
