@@ -96,7 +96,7 @@ public static class Program
 		if (image)
 			parts.Add ("fill " + image.fillAmount.ToString ("F2"));
 		if (renderer)
-			parts.Add ("colour " + renderer.material.color);
+			parts.Add (renderer.material ? "colour " + renderer.material.color : "no material");
 		if (collider && Camera.main) {
 			Vector3 s = Camera.main.WorldToScreenPoint (go.transform.TransformPoint (collider.center));
 			parts.Add (string.Format ("screen ({0:F0}, {1:F0})", s.x, s.y));

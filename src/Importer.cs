@@ -23,7 +23,10 @@ public class Importer : MonoBehaviour
 					// Grandchildren are scattered to random points within 50 units of the world
 					// origin.
 					i.position = Random.insideUnitSphere * 50;
-					i.gameObject.renderer.materials[0] = null;
+					// materials hands out a copy, so the changed array is assigned back.
+					Material[] materials = i.gameObject.renderer.materials;
+					materials[0] = null;
+					i.gameObject.renderer.materials = materials;
 				}
 			}
 

@@ -7,7 +7,7 @@ public class MeshColor : MonoBehaviour {
 		Vector3[] vertices = mesh.vertices;
 		Color[] colors = new Color[vertices.Length];
 		for (int i = 0; i < vertices.Length; i++) {
-			colors[i] = Color.Lerp(Color.green, Color.green, vertices[i].y);
+			colors[i] = Color.Lerp(Color.red, Color.green, vertices[i].y);
 		}
 		// Unity needs one colour per vertex, so the array matches vertices.Length.
 		mesh.colors = colors;

@@ -200,7 +200,7 @@ public class MonolithController : MonoBehaviour
 				iTween.MoveTo (settings_go, iTween.Hash ("x", newPos.x, "time", 0.2f, "EaseType", "EaseInQuad", "isLocal", true, "ignoretimescale", true, "OnComplete", "ResetSettings", "OnCompleteTarget", this.gameObject));
 		}
 
-		void FixedUpdate ()
+		void Update ()
 		{
 				// Escape reloads the level through GuiControll while the game is running.
 				if (Input.GetKeyUp (KeyCode.Escape) && GameOn == true) {

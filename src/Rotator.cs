@@ -170,7 +170,6 @@ public class Rotator : MonoBehaviour
 				}else{
 					iTween.RotateAdd(gameObject,iTween.Hash ("y", goToAngle * -1, "time", 0.2f, "EaseType", "EaseOutQuad","OnComplete", "Fin" ,"OnCompleteTarget", gameObject));
 				}
-				transsitionFinnished = true;
 				if (Application.loadedLevel > 2)
 				{
 					// The first snap after level 2 clears the saved hint, so later levels start
@@ -240,7 +239,9 @@ public class Rotator : MonoBehaviour
 
 	}
 
+	// The snap tween's OnComplete: drags follow the pointer again.
 	void Fin()
 	{
+		transsitionFinnished = true;
 	}
 }

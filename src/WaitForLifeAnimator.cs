@@ -11,7 +11,7 @@ public class WaitForLifeAnimator : MonoBehaviour {
 	public GameObject _buy_btn;
 	public GameObject overlay_btn;
 	private float waitPeriood;
-	private WaitForLifeAnimator Instance;
+	private static WaitForLifeAnimator Instance;
 	private float timeToWait;
 	public bool showOverlay;
 	private LivesController _lc;
@@ -38,7 +38,7 @@ public class WaitForLifeAnimator : MonoBehaviour {
 		}
 	}
 
-	void FixedUpdate(){
+	void Update(){
 		if (PlayerPrefsX.GetBool ("waiting")) {
 			
 			// Each stored array needs a first element that DateTime.Parse accepts, or this throws

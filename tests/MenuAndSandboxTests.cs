@@ -21,6 +21,9 @@ public class MenuAndSandboxTests
 		Assert.Equal (3, Play.Get<LivesController> ("LivesController").lives);
 		Play.Do ("wait 1");
 		Assert.Equal (4, Play.Get<LivesController> ("LivesController").lives);
+		Application.LoadLevel (1);
+		Play.Do ("wait 0.1");
+		Assert.Single (Engine.Objects.Where (g => g.name == "LivesOverlay"));
 	}
 
 	[Fact]
@@ -63,8 +66,10 @@ public class MenuAndSandboxTests
 		Assert.Equal ("3:59", Play.Text ("CountdownText"));
 		Assert.Equal (0.1f, Play.Get<Image> ("CountdownFill").fillAmount);
 		Play.Do ("wait 119");
-		Assert.Equal ("2:0", Play.Text ("CountdownText"));
+		Assert.Equal ("2:00", Play.Text ("CountdownText"));
 		Assert.Equal (0.5f, Play.Get<Image> ("CountdownFill").fillAmount, 3);
+		Play.Do ("wait 125");
+		Assert.Equal ("0:00", Play.Text ("CountdownText"));
 	}
 
 	[Fact]
@@ -128,11 +133,11 @@ public class MenuAndSandboxTests
 	}
 
 	[Fact]
-	public void MeshColorPaintsEveryVertexGreen ()
+	public void MeshColorShadesTheVerticesFromRedAtTheBottomToGreenAtTheTop ()
 	{
 		Play.Scene (Sandbox);
 		Play.Do ("wait 0.1");
-		Assert.Equal (Enumerable.Repeat (Color.green, 4), Play.Get<MeshFilter> ("MeshColor").sharedMesh.colors);
+		Assert.Equal (new[] { Color.red, Color.red, Color.green, Color.green }, Play.Get<MeshFilter> ("MeshColor").sharedMesh.colors);
 	}
 
 	[Fact]
@@ -149,10 +154,11 @@ public class MenuAndSandboxTests
 	}
 
 	[Fact]
-	public void ImporterScattersTheGrandchildrenOnce ()
+	public void ImporterScattersTheGrandchildrenOnceAndClearsTheirMaterial ()
 	{
 		Play.Scene (Sandbox);
 		Play.Do ("wait 0.1");
+		Assert.All (Engine.Objects.Where (g => g.name.StartsWith ("Piece")), g => Assert.Null (g.renderer.material));
 		Vector3[] pieces = Engine.Objects.Where (g => g.name.StartsWith ("Piece")).Select (g => g.transform.position).ToArray ();
 		Assert.All (pieces, p => Assert.InRange (p.magnitude, 0.0001f, 50));
 		Assert.Equal (Vector3.zero, Play.Get ("Group0").transform.position);

@@ -302,7 +302,7 @@ namespace UnityEngine
 	{
 		public Material material = new Material ();
 
-		public Material[] materials { get { return new[] { material }; } }
+		public Material[] materials { get { return new[] { material }; } set { material = value [0]; } }
 	}
 
 	public class Mesh : Object
