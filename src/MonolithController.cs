@@ -50,23 +50,23 @@ public class MonolithController : MonoBehaviour
 
 		void Awake ()
 		{
-				SwipeRecognizer _SwipeRecognizerrecognizer = Camera.main.gameObject.GetComponent<SwipeRecognizer> (); 
-				if (_SwipeRecognizerrecognizer != null) {
-						_SwipeRecognizerrecognizer.RequiredFingerCount = 1;
-						_SwipeRecognizerrecognizer.MinDistance = 0.25f / 1.0f;
-						_SwipeRecognizerrecognizer.MaxDistance = 0f;
-						_SwipeRecognizerrecognizer.MinVelocity = 20f;
-						_SwipeRecognizerrecognizer.MaxDeviation = 25;
+				SwipeRecognizer swipeRecognizer = Camera.main.gameObject.GetComponent<SwipeRecognizer> (); 
+				if (swipeRecognizer != null) {
+						swipeRecognizer.RequiredFingerCount = 1;
+						swipeRecognizer.MinDistance = 0.25f;
+						swipeRecognizer.MaxDistance = 0f;
+						swipeRecognizer.MinVelocity = 20f;
+						swipeRecognizer.MaxDeviation = 25;
 
 
 				}
-				DragRecognizer _DragRecognizerrecognizer = Camera.main.gameObject.GetComponent<DragRecognizer> ();
-				if (_DragRecognizerrecognizer != null) {
-						_DragRecognizerrecognizer.RequiredFingerCount = 1;
-						_DragRecognizerrecognizer.IsExclusive = true;
-						_DragRecognizerrecognizer.MoveTolerance = 0.5f;
+				DragRecognizer dragRecognizer = Camera.main.gameObject.GetComponent<DragRecognizer> ();
+				if (dragRecognizer != null) {
+						dragRecognizer.RequiredFingerCount = 1;
+						dragRecognizer.IsExclusive = true;
+						dragRecognizer.MoveTolerance = 0.5f;
 				}
-				alphaTarget = (GameObject)GameObject.Find ("AlphaController");
+				alphaTarget = GameObject.Find ("AlphaController");
 				Light[] l = (Light[])GameObject.FindObjectsOfType (typeof(Light));
 				foreach (Light o in l) {
 						o.shadows = LightShadows.None;
@@ -279,7 +279,7 @@ public class MonolithController : MonoBehaviour
 						// zero scale.
 						Invoke ("ScaleBall", 1.5f);
 						if (nivoji [i].GetComponent<Nivo> ().ignoreMouse == false) {
-								iTween.RotateAdd (nivoji [i].gameObject, iTween.Hash ("delay", (float)i / 20f, "y", 360 * i, "time", 2f + (float)i / 20f, "EaseType", "EaseInOutQuad", "OnComplete", "FinShuffle", "OnCompleteTarget", this.gameObject, "OnCompleteParams", nivoji [i]));
+								iTween.RotateAdd (nivoji [i].gameObject, iTween.Hash ("delay", i / 20f, "y", 360 * i, "time", 2f + i / 20f, "EaseType", "EaseInOutQuad", "OnComplete", "FinShuffle", "OnCompleteTarget", this.gameObject, "OnCompleteParams", nivoji [i]));
 				
 						} else {
 								Vector3 rotation = nivoji [i].transform.localEulerAngles;
@@ -484,7 +484,7 @@ public class MonolithController : MonoBehaviour
 								if (ball.rigidbody.velocity.magnitude < 0.01) {
 										if (movesLeft > 0) {
 												startTime = Time.time;
-												Ray ray = (Ray)Camera.main.ScreenPointToRay (
+												Ray ray = Camera.main.ScreenPointToRay (
 													e.Position
 												);
 
@@ -526,13 +526,13 @@ public class MonolithController : MonoBehaviour
 		void OnDrag (DragGesture gesture)
 		{
 		
-				Ray ray = (Ray)Camera.main.ScreenPointToRay (
+				Ray ray = Camera.main.ScreenPointToRay (
 			gesture.Position
 		);
 		
 				if (dragging && transsitionFinnished == true && target && !_rc.moving) {
 						rotation = target.transform.localEulerAngles;
-						screenWidth = (float)Screen.width;
+						screenWidth = Screen.width;
 						RaycastHit hit;
 						float posX = gesture.Position.x - screenWidth / 2;
 						float posY = gesture.Position.y;
