@@ -146,8 +146,7 @@ public class MonolithController : MonoBehaviour
 						nivo.gameObject.GetComponent<Nivo> ().nivoIndex = nivoIndex;
 						nivo.gameObject.GetComponent<Nivo> ().baseColor = colorz [currentColor];
 						nivo.gameObject.GetComponent<Nivo> ().toColor = newTo;
-						float count = nivoji.Length;
-						nivo.gameObject.GetComponent<Nivo> ().SetUpShader (count);
+						nivo.gameObject.GetComponent<Nivo> ().SetUpShader (nivoji.Length);
 		
 			
 						nivoIndex++;
@@ -196,8 +195,7 @@ public class MonolithController : MonoBehaviour
 		{
 		
 				Time.timeScale = 1;
-				Vector3 newPos = new Vector3 (640, 0, 0);
-				iTween.MoveTo (settings_go, iTween.Hash ("x", newPos.x, "time", 0.2f, "EaseType", "EaseInQuad", "isLocal", true, "ignoretimescale", true, "OnComplete", "ResetSettings", "OnCompleteTarget", this.gameObject));
+				iTween.MoveTo (settings_go, iTween.Hash ("x", 640f, "time", 0.2f, "EaseType", "EaseInQuad", "isLocal", true, "ignoretimescale", true, "OnComplete", "ResetSettings", "OnCompleteTarget", this.gameObject));
 		}
 
 		void Update ()
@@ -232,8 +230,7 @@ public class MonolithController : MonoBehaviour
 				// The game is paused while settings are open, so the tweens use ignoretimescale or
 				// they would never move.
 				Time.timeScale = 0;
-				Vector3 newPos = new Vector3 (640, 0, 0);
-				iTween.MoveFrom (settings_go, iTween.Hash ("x", newPos.x, "time", 0.2f, "EaseType", "EaseOutQuad", "isLocal", true, "ignoretimescale", true));
+				iTween.MoveFrom (settings_go, iTween.Hash ("x", 640f, "time", 0.2f, "EaseType", "EaseOutQuad", "isLocal", true, "ignoretimescale", true));
 				settings_go.SetActive (true);
 		}
 
@@ -268,13 +265,9 @@ public class MonolithController : MonoBehaviour
 					
 						nivoIndex++;
 				}
-				int random = 2;
-				float time = random * 0.25f;
 		
 				for (int i = 0; i < nivoji.Length; i++) {
-						random = UnityEngine.Random.Range (1, 20);
 				
-						time = i * 0.25f * i;
 						// Scheduled once for each ring, and each call re-inflates the ball from
 						// zero scale.
 						Invoke ("ScaleBall", 1.5f);
@@ -504,7 +497,6 @@ public class MonolithController : MonoBehaviour
 														// against it to decide whether a move was used, and
 														// swipes use it to pick the next 90 degree step.
 														startAngle = target.transform.localEulerAngles.y;
-														Quaternion rotVar = target.transform.localRotation;
 
 														Nivo tn = target.GetComponent<Nivo> ();
 														// Rings flagged ignoreMouse cannot be grabbed.
@@ -526,19 +518,13 @@ public class MonolithController : MonoBehaviour
 		void OnDrag (DragGesture gesture)
 		{
 		
-				Ray ray = Camera.main.ScreenPointToRay (
-			gesture.Position
-		);
 		
 				if (dragging && transsitionFinnished == true && target && !_rc.moving) {
 						rotation = target.transform.localEulerAngles;
 						screenWidth = Screen.width;
-						RaycastHit hit;
 						float posX = gesture.Position.x - screenWidth / 2;
-						float posY = gesture.Position.y;
 
 						float dragX = -gesture.DeltaMove.x;
-						float dragY = -gesture.DeltaMove.y;
 						if (posX < -screenWidth / 4 && gesture.DeltaMove.x < 0 || posX > screenWidth / 4 && gesture.DeltaMove.x > 0) {
 								r = 2;
 						} else {
@@ -573,10 +559,6 @@ public class MonolithController : MonoBehaviour
 		{
 				if (dragging && target && GameOn == true) {
 						dragging = false;
-						float finPosX = (Mathf.Clamp (e.Position.x, 0, screenWidth) - screenWidth / 2);
-						float finPosY = e.Position.y;
-
-						float posDelta = lastPosX - finPosX;
 
 
 						rotation = target.transform.localEulerAngles;
@@ -593,7 +575,6 @@ public class MonolithController : MonoBehaviour
 						// and drags during the snap.
 						transsitionFinnished = false;
 			
-						float horizontalOffset = Mathf.Abs (posDelta);
 
 			
 						if (animTime > 0.5f) {
@@ -622,10 +603,6 @@ public class MonolithController : MonoBehaviour
 				if (target && GameOn == true && movesLeft > 0) {
 
 						Vector3 rotation = target.transform.localEulerAngles;
-						float cangle = rotation.y;
-						float angle = cangle - GetNearestAngle (rotation);
-
-						float originalAngle = GetNearestAngle (new Vector3 (0, startAngle, 0));
 						float rot = 0;
 						if (gesture.Direction.ToString () == "Left") {
 								rot = GetAngleDifference (gesture.Direction.ToString (), startAngle, rotation.y);
@@ -662,7 +639,6 @@ public class MonolithController : MonoBehaviour
 		float GetAngleDifference (string dir, float cangle, float angle)
 		{
 
-				int InitialAngle = 0;
 		
 				cangle = Mathf.Round (cangle);
 		
