@@ -19,7 +19,7 @@ public class MonolithController : MonoBehaviour
 		private Rotator _rc;
 		public bool moving = false;
 		public bool won = false;
-		private bool loose = false;
+		private bool lost = false;
 		public GameObject _fParticles;
 		public GameObject _successParticles;
 		public int movesLeft = 20;
@@ -168,7 +168,7 @@ public class MonolithController : MonoBehaviour
 
 		void SetUpLevel ()
 		{
-				loose = false;
+				lost = false;
 				firstRun = PlayerPrefsX.GetBool ("firstRuned");
 				// On first run there is no start popup. The level shuffles right away and lives
 				// are set to 5.
@@ -210,7 +210,7 @@ public class MonolithController : MonoBehaviour
 
 		float swipeTimeLimit = 0.2f;
 		bool firstRun = true;
-		float r = 1f;
+		float dragRate = 1f;
 
 		void ResetSettings ()
 		{
@@ -498,11 +498,11 @@ public class MonolithController : MonoBehaviour
 														// swipes use it to pick the next 90 degree step.
 														startAngle = target.transform.localEulerAngles.y;
 
-														Nivo tn = target.GetComponent<Nivo> ();
+														Nivo targetNivo = target.GetComponent<Nivo> ();
 														// Rings flagged ignoreMouse cannot be grabbed.
 														// Clearing target makes later drag, finger-up and
 														// swipe handlers do nothing.
-														if (tn.ignoreMouse == true) {
+														if (targetNivo.ignoreMouse == true) {
 																target = null;
 														} else {
 																rotation = target.transform.localEulerAngles;
@@ -526,16 +526,16 @@ public class MonolithController : MonoBehaviour
 
 						float dragX = -gesture.DeltaMove.x;
 						if (posX < -screenWidth / 4 && gesture.DeltaMove.x < 0 || posX > screenWidth / 4 && gesture.DeltaMove.x > 0) {
-								r = 2;
+								dragRate = 2;
 						} else {
-								r = 1;
+								dragRate = 1;
 						}
 			
 						// Drag is scaled to degrees by the width left beside the touch. Example:
 						// width 1000, posX 0 and a 10 px move give 1.8 degrees, below the 2 degree
 						// step, so nothing turns. Dragging outward in an outer quarter doubles the
-						// rate through r = 2.
-						dragX *= 180 * r / (screenWidth - Mathf.Abs (posX));
+						// rate through dragRate = 2.
+						dragX *= 180 * dragRate / (screenWidth - Mathf.Abs (posX));
 			
 						// Moves of 2 degrees or less are ignored, so small jitter never marks the
 						// ring as moving or freezes the ball.
@@ -734,14 +734,14 @@ public class MonolithController : MonoBehaviour
 
 		/// <summary>
 		/// Pass ml = 1 when moves ran out. That case shows the no-more-moves popup and takes no
-		/// life, while any other value takes a life. Both set loose and stop the game.
+		/// life, while any other value takes a life. Both set lost and stop the game.
 		/// </summary>
 		public void LooseGame (int ml = 0)
 		{
 				ball.GetComponent<Ball> ().enabled = false;
 				ball.GetComponent<Ball> ().CancelInvoke ();
 				if (ml != 1) {
-						loose = true;
+						lost = true;
 						puc.SetUpState ("loose", currentLevel, 0, 0);
 						puc.tweenRunning = true;
 						this.livesController.TakeLife ();
@@ -759,7 +759,7 @@ public class MonolithController : MonoBehaviour
 						}
 						GameOn = false;
 				} else {
-						loose = true;
+						lost = true;
 						puc.SetUpState ("nomoremoves", currentLevel, 0, 0);
 		
 						this.livesFillImage.fillAmount = (livesController.lives + 1) * 0.2f;
@@ -777,10 +777,10 @@ public class MonolithController : MonoBehaviour
 		void LateUpdate ()
 		{
 				// With no moves left, a resting ball still above 0.5 ends the level through the
-				// no-more-moves path, which costs no life. The !loose check keeps it from firing
+				// no-more-moves path, which costs no life. The !lost check keeps it from firing
 				// every frame.
 				if (movesLeft == 0 && ball.rigidbody.IsSleeping ()) {
-						if (ball.transform.position.y > 0.5f && !loose && transsitionFinnished == true) {
+						if (ball.transform.position.y > 0.5f && !lost && transsitionFinnished == true) {
 								print ("loosing from late update");
 								LooseGame (1);
 								GameOn = false;
@@ -806,7 +806,7 @@ public class MonolithController : MonoBehaviour
 		{
 				movesLeft += 5;
 				googleAnalytics.LogScreen ("User bought additional moves on level" + currentLevel);
-				loose = false;
+				lost = false;
 				GameOn = true;
 				movesLeftText.text = movesLeft.ToString ();
 				ball.GetComponent<Ball> ().enabled = true;
