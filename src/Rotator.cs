@@ -28,11 +28,11 @@ public class Rotator : MonoBehaviour
 
 	private float startTime;
 	private bool dragY;
-	private bool LOCKVERT;
+	private bool lockVertical;
 	private bool draggingY;
 	private Vector3 lastMousePos;
 	private float vFactor = 0.005f;
-	private bool transsitionFinnished = true;
+	private bool transitionFinished = true;
 	private Vector3 targPos = Vector3.zero;
 	private bool calc = true;
 	void Start()
@@ -130,7 +130,7 @@ public class Rotator : MonoBehaviour
 		}
 		
 		if (Input.GetMouseButtonUp (0)) {
-			LOCKVERT = false;
+			lockVertical = false;
 			draggingUp = false;
 			calc = true;
 			targPos = target.position;
@@ -145,7 +145,7 @@ public class Rotator : MonoBehaviour
 
 				}
 				dragging = false;
-				transsitionFinnished = false;
+				transitionFinished = false;
 				// Nearest snap angle. At y = 100 the result is 90, so goToAngle is 10.
 				float goalAngle = float.PositiveInfinity;
 				
@@ -188,7 +188,7 @@ public class Rotator : MonoBehaviour
 		}
 		
 		
-		if ((dragging && transsitionFinnished) || transsitionFinnished && draggingY) 
+		if ((dragging && transitionFinished) || transitionFinished && draggingY) 
 		{
 
 			float currentPosX = Mathf.Clamp (Input.mousePosition.x, 0, screenWidth) - screenWidth / 2;
@@ -207,7 +207,7 @@ public class Rotator : MonoBehaviour
 			targPos.y -= dragFactor * vFactor;
 			targPos.y = Mathf.Clamp(targPos.y, 12, _mc.targetRotations.Length + 5);
 
-			if (LOCKVERT)
+			if (lockVertical)
 			{
 				target.position = targPos;
 				moving = true;
@@ -242,6 +242,6 @@ public class Rotator : MonoBehaviour
 	// The snap tween's OnComplete: drags follow the pointer again.
 	void Fin()
 	{
-		transsitionFinnished = true;
+		transitionFinished = true;
 	}
 }
