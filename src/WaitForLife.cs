@@ -30,7 +30,7 @@ public class WaitForLife : MonoBehaviour
 	private void DecreaseTimeLeft()
 	{
 		timeleft --;
-		timeRemaining.text = ((Mathf.Floor ((int)timeleft / 60)).ToString () + ":" + (timeleft % 60).ToString ("00"));
+		timeRemaining.text = ((Mathf.Floor (timeleft / 60)).ToString () + ":" + (timeleft % 60).ToString ("00"));
 
 		// Fill is the elapsed fraction. It stays at 0.1 until timeleft drops below 216. At 120
 		// left it is 0.5.

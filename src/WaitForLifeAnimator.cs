@@ -10,7 +10,7 @@ public class WaitForLifeAnimator : MonoBehaviour {
 	private MainMenuController _mc;
 	public GameObject _buy_btn;
 	public GameObject overlay_btn;
-	private float waitPeriood;
+	private float waitPeriod;
 	private static WaitForLifeAnimator Instance;
 	private float timeToWait;
 	public bool showOverlay;
@@ -29,12 +29,12 @@ public class WaitForLifeAnimator : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		_mc = GameObject.Find ("Canvas").GetComponent<MainMenuController>();
-		waitPeriood = _mc.minutsToLife;
+		waitPeriod = _mc.minutsToLife;
 
 		if (GameObject.Find ("LivesController") != null) {
 			timeToWait = GameObject.Find ("LivesController").GetComponent<LivesController> ().GetTimeToWait ();
 			_lc = GameObject.Find ("LivesController").GetComponent<LivesController> ();
-			waitPeriood = timeToWait;
+			waitPeriod = timeToWait;
 		}
 	}
 
@@ -48,26 +48,26 @@ public class WaitForLifeAnimator : MonoBehaviour {
 
 			if (GameObject.Find ("LivesController") != null) {
 				timeToWait = GameObject.Find ("LivesController").GetComponent<LivesController> ().GetTimeToWait ();
-				waitPeriood = timeToWait;
+				waitPeriod = timeToWait;
 			}
 
 			TimeSpan ts = timeToLive - DateTime.Now;
 			// Elapsed share of the wait: a 30-minute wait with 600 s left gives 1 - 600/1800 ≈
 			// 0.67.
-			float precentage = 1 -( (float)ts.TotalSeconds / (timeToWait*60));
+			float percentage = 1 -( (float)ts.TotalSeconds / (timeToWait*60));
 			// The bar never shows under a tenth full.
-			if (precentage < 0.1f) {
-				precentage = 0.1f;
+			if (percentage < 0.1f) {
+				percentage = 0.1f;
 			}
-			_filler.fillAmount = precentage;
+			_filler.fillAmount = percentage;
 			// Hours fold into minutes and seconds get two digits: 3900 s shows "65:00", 65 s shows
 			// "1:05".
 			string minute = ((int)ts.TotalMinutes).ToString();
 			string second = ts.Seconds.ToString();
 			if (second.Length == 1) {
-				second = "0" + second.ToString();
+				second = "0" + second;
 			}
-			timer.text = minute + ":" + second.ToString();
+			timer.text = minute + ":" + second;
 
 			if((int)ts.TotalSeconds <= 0){
 				CloseOverlay ();
@@ -85,20 +85,20 @@ public class WaitForLifeAnimator : MonoBehaviour {
 
 			if (GameObject.Find ("LivesController") != null) {
 				timeToWait = GameObject.Find ("LivesController").GetComponent<LivesController> ().GetTimeToWait ();
-				waitPeriood = timeToWait;
+				waitPeriod = timeToWait;
 			}
 
-			float precentage = _lc.ts / (timeToWait*60);
-			if (precentage < 0.1f) {
-				precentage = 0.1f;
+			float percentage = _lc.ts / (timeToWait*60);
+			if (percentage < 0.1f) {
+				percentage = 0.1f;
 			}
-			_filler.fillAmount = precentage;
+			_filler.fillAmount = percentage;
 			string minute = ((int)ts.TotalMinutes).ToString();
 			string second = ts.Seconds.ToString();
 			if (second.Length == 1) {
-				second = "0" + second.ToString();
+				second = "0" + second;
 			}
-			timer.text = minute + ":" + second.ToString();
+			timer.text = minute + ":" + second;
 
 			if ((int)ts.TotalSeconds <= 0) {
 				print (ts);
