@@ -486,7 +486,6 @@ public class MonolithController : MonoBehaviour
 												if (Physics.Raycast (ray, out hit, 100f, checkLayer)) {
 														dragging = true;
 
-														lastPosX = (Mathf.Clamp (e.Position.x, 0, screenWidth) - screenWidth / 2);
 														lastPosY = e.Position.y;
 														// The ball is parented to its ring before the drag
 														// starts, so it rides along with the rotation.
@@ -546,7 +545,6 @@ public class MonolithController : MonoBehaviour
 								// not push it against the rotating geometry.
 								ball.gameObject.rigidbody.isKinematic = true;
 								
-								lastPosX = posX;
 								rotation.y += dragX;	
 								target.transform.localRotation = Quaternion.Euler (rotation);
 				
@@ -909,7 +907,6 @@ public class MonolithController : MonoBehaviour
 		}
 
 		private float screenWidth;
-		private float lastPosX;
 		private float lastPosY;
 		private GameObject target;
 		private List<float> targetedAngles;
